@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DaikonForge.Tween;
-using DaikonForge.Tween.Animation;
 using Mercury.Event;
 
 public class MainMenuUI : UIDialogWindow

@@ -9,7 +9,6 @@ public class AdsManager : HiddenSingleton<AdsManager>
 
     private int videoCountShown = 0;
 
-    Mercury.Helper.Timer m_timer;
     public static event OnVideoEndHandler OnVideoCompleteE;
     public static event OnVideoEndHandler OnVideoClosedE;
     public static event OnInstersitialClosedHandler OnInterstitialClosedE;

@@ -1,4 +1,3 @@
-using Coffee.UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

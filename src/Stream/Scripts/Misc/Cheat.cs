@@ -1,5 +1,4 @@
 using UnityEngine;
-using Helper;
 using Message;
 using Mercury;
 using Mercury.Event;

@@ -78,7 +78,7 @@ public class Achievement {
   public void Unlock () {
     if (Status == ClaimStatus.Invalid) {
       ObscuredPrefs.SetInt(m_id, (int)ClaimStatus.Valid);
-      AchievementToast.ShowToast(m_name, m_point);
+      AchievementToast.ShowToast(m_name, m_point, 2f);
     }
   }
 

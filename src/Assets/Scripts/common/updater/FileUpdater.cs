@@ -1,12 +1,8 @@
-using pb = global::Google.ProtocolBuffers;
-using pbc = global::Google.ProtocolBuffers.Collections;
-using pbd = global::Google.ProtocolBuffers.Descriptors;
+using System;
 using scg = global::System.Collections.Generic;
 using System.Collections.Generic;
 using Mercury.Util.Storage;
 using Mercury.Util;
-using Mercury.Log;
-using Mercury.Router;
 using Mercury.UI;
 using UniRx;
 

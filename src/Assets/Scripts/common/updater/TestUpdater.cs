@@ -1,14 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-using pb = global::Google.ProtocolBuffers;
-using pbc = global::Google.ProtocolBuffers.Collections;
-using pbd = global::Google.ProtocolBuffers.Descriptors;
 using scg = global::System.Collections.Generic;
 using Mercury.Util.Storage;
 using Mercury.Util;
-using Mercury.Log;
-using Mercury.Router;
 using Mercury.UI;
 
 //需要更新核心資料

@@ -3,7 +3,6 @@ using DaikonForge.Tween;
 using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
-using Helper;
 using System;
 
 public class StageTravelerManager : MonoBehaviour

@@ -4,7 +4,6 @@ using Mercury.Event;
 using Mercury.Helper;
 using Mercury.UI;
 using ChainReaction.Util;
-using Mercury.Utils;
 using System.Collections.Generic;
 
 public abstract class PatternTypingGameMode : BaseGameMode{

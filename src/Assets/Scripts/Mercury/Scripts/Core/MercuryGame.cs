@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace Mercury
+{
+    public static class SceneConstName
+    {
+        public const string MainMenu = "MainMenu";
+        public const string Gameplay = "Gameplay";
+    }
+
+    // The game's root: it lives across scenes, changes them and ticks the active game mode.
+    public abstract class MercuryGame : MonoBehaviour
+    {
+        public static MercuryGame Instance { get; private set; }
+
+        public IGameMode ActiveGameMode { get; protected set; }
+
+        public event Action<float> onGameUpdate;
+        public event Action<int> onSceneChanged;
+
+        protected virtual void Awake()
+        {
+            Instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+
+        protected virtual void Update()
+        {
+            if (onGameUpdate != null)
+            {
+                onGameUpdate(Time.deltaTime);
+            }
+        }
+
+        public void ChangeScene(string sceneName, Func<object[], IEnumerator> callback, params object[] parameter)
+        {
+            StartCoroutine(ChangeSceneCo(sceneName, callback, parameter));
+        }
+
+        private IEnumerator ChangeSceneCo(string sceneName, Func<object[], IEnumerator> callback, object[] parameter)
+        {
+            Application.LoadLevel(sceneName);
+            if (onSceneChanged != null)
+            {
+                onSceneChanged(Application.loadedLevel);
+            }
+
+            // Let the new scene's objects start first.
+            yield return null;
+            if (callback != null)
+            {
+                yield return StartCoroutine(callback(parameter));
+            }
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using Mercury.Util;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The words of one language, read from localization_<id>; Get answers in the language set last.
+public class Localization
+{
+    public static event Action<Localization> onChangeLanguage;
+
+    private static Localization s_current;
+
+    public readonly string id;
+    private readonly Dictionary<string, string> m_words;
+
+    private Localization(string id)
+    {
+        this.id = id;
+        TextAsset data = ResourceManager.Load<TextAsset>("localization_" + id);
+        m_words = JsonSerializer.Deserialize<Dictionary<string, string>>(data.text);
+    }
+
+    public static void SetLanguage(string id)
+    {
+        s_current = new Localization(id);
+        if (onChangeLanguage != null)
+        {
+            onChangeLanguage(s_current);
+        }
+    }
+
+    public static string Get(string key)
+    {
+        if (s_current == null)
+        {
+            SetLanguage(LocalizationController.GetDefaultLanguage());
+        }
+        string word;
+        return s_current.m_words.TryGetValue(key, out word) ? word : key;
+    }
+}
+
+// Shows the word wordId in the current language on its Text.
+public class UGUITextLocalizer : MonoBehaviour
+{
+    public string wordId;
+
+    private void OnEnable()
+    {
+        Localization.onChangeLanguage += OnChangeLanguage;
+        Refresh();
+    }
+
+    private void OnDisable()
+    {
+        Localization.onChangeLanguage -= OnChangeLanguage;
+    }
+
+    private void OnChangeLanguage(Localization localization)
+    {
+        Refresh();
+    }
+
+    private void Refresh()
+    {
+        if (!string.IsNullOrEmpty(wordId))
+        {
+            GetComponent<Text>().text = Localization.Get(wordId);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using RSG;
+
+namespace coba.promise
+{
+    public delegate IPromise delegatePromise();
+}

@@ -1,0 +1,7 @@
+public enum UpdateStatus
+{
+    Success,
+    Fail
+}
+
+public delegate void UpdateComplete(UpdateStatus status);

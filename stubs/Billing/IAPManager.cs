@@ -1,0 +1,28 @@
+// Stands in for the billing plugin (IAPManager, Fentaza.IAP): no store here, so a purchase ends unpaid unless a test sets another outcome.
+using System;
+
+namespace Fentaza.IAP
+{
+    public class IAPItemResult
+    {
+        public string ItemId;
+    }
+}
+
+public static class IAPManager
+{
+    public enum Outcome { Failed, Cancelled, Success }
+
+    // Only a test sets this; the game always meets the default.
+    public static Outcome outcome = Outcome.Failed;
+
+    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseSuccess, OnPurchaseCancelled, OnPurchaseFailed;
+
+    public static void Purchase(string itemId)
+    {
+        var result = new Fentaza.IAP.IAPItemResult { ItemId = itemId };
+        Action<Fentaza.IAP.IAPItemResult> handler =
+            outcome == Outcome.Success ? OnPurchaseSuccess : outcome == Outcome.Cancelled ? OnPurchaseCancelled : OnPurchaseFailed;
+        if (handler != null) handler(result);
+    }
+}

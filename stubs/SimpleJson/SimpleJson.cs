@@ -1,0 +1,17 @@
+// Stands in for simple-json (the copy in GameUp's SDK): SerializeObject over System.Text.Json.
+using System;
+using System.Text.Json;
+
+namespace GameUp
+{
+    public static class SimpleJson
+    {
+        // null when the object cannot be written, as simple-json answers.
+        public static string SerializeObject(object json)
+        {
+            try { return JsonSerializer.Serialize(json, json == null ? typeof(object) : json.GetType()); }
+            catch (NotSupportedException) { return null; }
+            catch (JsonException) { return null; }
+        }
+    }
+}

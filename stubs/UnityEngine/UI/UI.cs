@@ -1,0 +1,83 @@
+// Stand-in for Unity's UI components (UnityEngine.UI): Graphic, Text, Image, Button, Toggle, ScrollRect, LayoutElement, CanvasScaler; nothing is drawn.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool m_isOn = true;
+
+        // Setting a new value raises onValueChanged, as in Unity.
+        public bool isOn
+        {
+            get { return m_isOn; }
+            set
+            {
+                if (m_isOn == value) return;
+                m_isOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public RectTransform content;
+        public RectTransform viewport;
+        public float verticalNormalizedPosition;
+
+        public void OnBeginDrag(PointerEventData eventData) { }
+
+        public void OnDrag(PointerEventData eventData) { }
+
+        public void OnEndDrag(PointerEventData eventData) { }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class LayoutElement : MonoBehaviour
+    {
+        public float minHeight = -1;
+    }
+
+    [RequireComponent(typeof(Canvas))]
+    public class CanvasScaler : MonoBehaviour
+    {
+        public float matchWidthOrHeight;
+    }
+}
