@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxEditor; } }
 
-        public static bool isEditor { get { return true; } }
-
         public static string bundleIdentifier { get { return "com.fentaza.cookingblitz"; } }
 
         // Settable here so that the host or a test can play in another language.

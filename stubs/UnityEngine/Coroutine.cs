@@ -34,7 +34,7 @@ namespace UnityEngine
             }
         }
 
-        // Runs the routine to its next yield; a yielded IEnumerator runs nested until it ends.
+        // Runs the routine to its next yield; a yielded IEnumerator runs nested until it ends; at its end, whoever waits on it goes on.
         internal void Advance()
         {
             frame = Time.frameCount;
@@ -51,6 +51,8 @@ namespace UnityEngine
                 return;
             }
             Finish();
+            foreach (Coroutine c in EngineLoop.coroutines.ToArray())
+                if (c.wait == this && !c.done) c.Advance();
         }
 
         internal void Finish()

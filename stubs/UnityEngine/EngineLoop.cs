@@ -22,16 +22,16 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static bool inFrame;
 
-        /// Raised at the end of every frame step, so that other stand-ins (tweens, UniRx) tick with the frames.
+        // Raised at the end of every frame step, so that other stand-ins (tweens, UniRx) tick with the frames.
         public static event Action Stepped;
 
-        /// The URLs that Application.OpenURL was asked to open.
+        // The URLs that Application.OpenURL was asked to open.
         public static readonly List<string> OpenedUrls = new List<string>();
 
-        /// True once Application.Quit was called.
+        // True once Application.Quit was called.
         public static bool QuitRequested { get; internal set; }
 
-        /// Steps one frame: time, Start of new behaviours, Update, coroutines, Stepped, then pending destroys.
+        // Steps one frame: time, Start of new behaviours, Update, coroutines, Stepped, then pending destroys.
         public static void Step(float deltaTime)
         {
             inFrame = true;
@@ -73,8 +73,8 @@ namespace UnityEngine
             }
         }
 
-        /// What Resources.Load returns for that path: a GameObject (or one of its components) that the host built,
-        /// under an inactive root so that no lifecycle runs on it; it survives LoadLevel.
+        // What Resources.Load returns for that path: a GameObject (or one of its components) that the host built,
+        // under an inactive root so that no lifecycle runs on it; it survives LoadLevel.
         public static void RegisterPrefab(string resourcesPath, Object prefab)
         {
             prefabs[resourcesPath] = prefab;
@@ -82,7 +82,7 @@ namespace UnityEngine
             if ((object)go != null) go.transform.root.gameObject.kept = true;
         }
 
-        /// The setup that Application.LoadLevel(name) runs; LoadLevel(int) counts scenes in registration order.
+        // The setup that Application.LoadLevel(name) runs; LoadLevel(int) counts scenes in registration order.
         public static void RegisterScene(string name, Action setup)
         {
             int i = scenes.FindIndex(s => s.Key == name);
@@ -90,17 +90,17 @@ namespace UnityEngine
             else scenes.Add(new KeyValuePair<string, Action>(name, setup));
         }
 
-        /// Makes Input.GetKeyDown(key) true during the next frame step only.
+        // Makes Input.GetKeyDown(key) true during the next frame step only.
         public static void PressKey(KeyCode key) { keysPressed.Add(key); }
 
-        /// Sends OnApplicationFocus(!paused) and OnApplicationPause(paused), as a phone does when the game goes to the background and back.
+        // Sends OnApplicationFocus(!paused) and OnApplicationPause(paused), as a phone does when the game goes to the background and back.
         public static void SetPaused(bool paused)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.live) { Call(b, "OnApplicationFocus", !paused); Call(b, "OnApplicationPause", paused); }
         }
 
-        /// Destroys every object and clears registrations, coroutines, keys, time and the records, so that a test starts clean.
+        // Destroys every object and clears registrations, coroutines, keys, time and the records, so that a test starts clean.
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
@@ -120,6 +120,8 @@ namespace UnityEngine
             Time.frameCount = 0;
             Application.loadedLevel = 0;
             Application.loadedLevelName = "";
+            Application.systemLanguage = SystemLanguage.English;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             OpenedUrls.Clear();
             QuitRequested = false;
             PlayerPrefs.Unload();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Object: name, hideFlags, Destroy, Instantiate, DontDestroyOnLoad; a destroyed object equals null.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -50,6 +51,15 @@ namespace UnityEngine
             foreach (GameObject go in EngineLoop.objects.ToArray())
                 if (go.activeInHierarchy && go.GetComponent(typeof(T)) is T found) return found;
             return null;
+        }
+
+        // Every component of that type on an active object.
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in EngineLoop.objects.ToArray())
+                if (go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
+            return found.ToArray();
         }
 
         public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null); }

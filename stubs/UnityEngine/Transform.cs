@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
-
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 
         public Vector3 position
@@ -32,13 +30,13 @@ namespace UnityEngine
             set { m_localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 lossyScale { get { return parentT == null ? m_localScale : Vector3.Scale(parentT.lossyScale, m_localScale); } }
+        internal Vector3 lossyScale { get { return parentT == null ? m_localScale : Vector3.Scale(parentT.lossyScale, m_localScale); } }
 
         public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-        public Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
+        internal Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
 
         static Vector3 Divide(Vector3 v, Vector3 s)
         {

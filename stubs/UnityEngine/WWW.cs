@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             task = Fetch(url);
         }
 
@@ -35,8 +34,6 @@ namespace UnityEngine
             }
             catch (Exception e) { return (new byte[0], e.Message); }
         }
-
-        public string url { get; }
 
         public bool isDone { get { return task.IsCompleted; } }
 
