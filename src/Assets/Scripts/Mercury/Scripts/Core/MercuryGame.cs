@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Mercury.Event;
 using UnityEngine;
 
 namespace Mercury
@@ -24,6 +25,7 @@ namespace Mercury
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+            gameObject.AddComponent<Messenger>();
         }
 
         protected virtual void Update()

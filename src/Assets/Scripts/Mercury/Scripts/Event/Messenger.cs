@@ -24,18 +24,15 @@ namespace Mercury.Event
         private readonly Dictionary<Type, List<Func<BaseMessage, bool>>> m_handlers = new Dictionary<Type, List<Func<BaseMessage, bool>>>();
         private List<QueuedMessage> m_queue = new List<QueuedMessage>();
 
+        // The game's messenger; none before the game starts or once it is gone.
         public static Messenger Instance
         {
-            get
-            {
-                if (s_instance == null)
-                {
-                    GameObject go = new GameObject("Messenger");
-                    DontDestroyOnLoad(go);
-                    s_instance = go.AddComponent<Messenger>();
-                }
-                return s_instance;
-            }
+            get { return s_instance; }
+        }
+
+        private void Awake()
+        {
+            s_instance = this;
         }
 
         public void Subscribe<T>(Func<BaseMessage, bool> handler) where T : BaseMessage

@@ -50,6 +50,7 @@ public class CustomerBehavior : MonoBehaviour
         m_order = null;
         m_isOrdering = false;
         m_waited = 0;
+        m_elapsed = 0;
         onServed = null;
     }
 

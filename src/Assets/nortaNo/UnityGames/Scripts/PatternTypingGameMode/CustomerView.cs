@@ -56,7 +56,12 @@ namespace ChainReaction.Util
 
         public override void Place(CustomerBehavior customer)
         {
-            int place = FreePlace();
+            // A pooled customer comes back to the place it left.
+            int place = System.Array.IndexOf(Places, customer);
+            if (place < 0)
+            {
+                place = FreePlace();
+            }
             Places[place] = customer;
 
             Transform target = customer.transform;

@@ -34,6 +34,11 @@ public class PatternTypingGame : MercuryGame
         ChangeScene(SceneConstName.MainMenu, OpenMenu);
     }
 
+    private void OnDestroy()
+    {
+        UIEvent.OpenMainMenuE -= HandleOpenMainMenu;
+    }
+
     private void InitWorldMap(int sceneIdx)
     {
         if (sceneIdx != menuSceneIndex)
