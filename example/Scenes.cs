@@ -140,11 +140,14 @@ public static class Scenes
         tutorial.tapTemplate = Prefab("TapPrompt");
         tutorial.tapTemplate.AddComponent<Button>();
         tutorial.tapTemplate.AddComponent<Animator>();
+        Label("Text", tutorial.tapTemplate, "Tap here");
         tutorial.dragTemplate = Prefab("DragPrompt");
         DragPrompt drag = tutorial.dragTemplate.AddComponent<DragPrompt>();
         drag.animator = tutorial.dragTemplate.AddComponent<Animator>();
         drag.dragSurrogate = Child("DragSurrogate", tutorial.dragTemplate).AddComponent<UIDragSurrogate>();
         drag.dropSurrogate = Child("DropSurrogate", tutorial.dragTemplate).AddComponent<UIDropSurrogate>();
+        Label("Text", drag.dragSurrogate.gameObject, "Drag from here");
+        Label("Text", drag.dropSurrogate.gameObject, "Drop here");
         drag.arrow = (RectTransform)Child("Arrow", tutorial.dragTemplate).transform;
         drag.arrowStepSize = 10;
         Child("Finger", tutorial.dragTemplate);
