@@ -192,6 +192,29 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheStallShowsTheStageNightComesAndCelebritiesAreKept()
+    {
+        Harness.Boot(beforeStart: () =>
+        {
+            SaveGame.SetStageScore("stage_2", 1);
+            World.Get("world_1").StartUnlock();
+        });
+        Messenger.Instance.Subscribe<StageFinishedMessage>(m => { finished.Add((StageFinishedMessage)m); return false; });
+        Harness.Run("call MainMenu EnterGame", "call stage_3 OnPressed", "call PlayButton Send", "frames 20");
+        UnityEngine.UI.Image background = GameObject.Find("BackgroundImage").GetComponent<UnityEngine.UI.Image>();
+        Assert.Same(Stage.Get("stage_3").BackgroundDay, background.sprite);
+        Mode.timeToChange = 0.05f;
+        Until(() => Mode.CompletionRatio > 0.06f && CustomerBehavior.customerList.Count > 0);
+        Assert.Same(Stage.Get("stage_3").BackgroundNight, background.sprite);
+        Assert.Equal("bgm_night", AudioController.currentMusic);
+
+        Cheat.InstantWin();
+        Program.Frames(3);
+        Assert.True(Celebrity.Get("customer_celeb").Status);
+        Assert.Contains("Celebrity/CelebrityPanel/Name: Chef Juna", Program.Show());
+    }
+
+    [Fact]
     public void CheatsDoWhatTheirNamesSay()
     {
         Harness.Boot();
