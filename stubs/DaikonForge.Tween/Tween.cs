@@ -24,6 +24,14 @@ namespace DaikonForge.Tween
         // (Re)starts from the beginning.
         internal virtual void Restart() { playing = true; }
 
+        // Starts ticking from the next frame on.
+        protected void Launch()
+        {
+            Restart();
+            startFrame = Time.frameCount;
+            TweenRunner.Add(this);
+        }
+
         // Moves on by one frame; unscaled time when this tween or its group ignores the time scale. False once ended.
         internal abstract bool Advance(float scaled, float unscaled, bool independent);
 
@@ -83,9 +91,7 @@ namespace DaikonForge.Tween
 
         public Tween<T> Play()
         {
-            Restart();
-            startFrame = Time.frameCount;
-            TweenRunner.Add(this);
+            Launch();
             return this;
         }
 
@@ -141,9 +147,7 @@ namespace DaikonForge.Tween
 
         public TweenGroup Play()
         {
-            Restart();
-            startFrame = Time.frameCount;
-            TweenRunner.Add(this);
+            Launch();
             return this;
         }
 

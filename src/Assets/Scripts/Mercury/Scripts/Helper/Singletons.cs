@@ -2,6 +2,22 @@ using UnityEngine;
 
 namespace Mercury.Helper
 {
+    internal static class SingletonLookup
+    {
+        // The instance of T in the scene, else a new one on an object of its own.
+        public static T FindOrCreate<T>(HideFlags hideFlags) where T : MonoBehaviour
+        {
+            T instance = Object.FindObjectOfType<T>();
+            if (instance == null)
+            {
+                GameObject go = new GameObject(typeof(T).Name);
+                go.hideFlags = hideFlags;
+                instance = go.AddComponent<T>();
+            }
+            return instance;
+        }
+    }
+
     // One instance of T, found in the scene or made on first use, not shown in the hierarchy.
     public class HiddenSingleton<T> : MonoBehaviour where T : HiddenSingleton<T>
     {
@@ -13,13 +29,7 @@ namespace Mercury.Helper
             {
                 if (s_instance == null)
                 {
-                    s_instance = FindObjectOfType<T>();
-                }
-                if (s_instance == null)
-                {
-                    GameObject go = new GameObject(typeof(T).Name);
-                    go.hideFlags = HideFlags.HideInHierarchy;
-                    s_instance = go.AddComponent<T>();
+                    s_instance = SingletonLookup.FindOrCreate<T>(HideFlags.HideInHierarchy);
                 }
                 return s_instance;
             }
@@ -37,11 +47,7 @@ namespace Mercury.Helper
             {
                 if (s_instance == null)
                 {
-                    s_instance = FindObjectOfType<T>();
-                }
-                if (s_instance == null)
-                {
-                    s_instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    s_instance = SingletonLookup.FindOrCreate<T>(HideFlags.None);
                 }
                 return s_instance;
             }
