@@ -103,8 +103,10 @@ namespace UnityEngine
         // Destroys every object and clears registrations, coroutines, keys, time and the records, so that a test starts clean.
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
+            // Objects made while others go (a singleton asked for in an OnDisable) go too.
+            while (objects.Exists(go => !go.destroyed && go.transform.parentT == null))
+                foreach (GameObject go in objects.ToArray())
+                    if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
