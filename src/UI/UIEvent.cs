@@ -56,11 +56,11 @@ public static class UIEvent
 
     public static void OpenCredit() { Raise(OpenCreditE); }
 
-    public static void OpenMessageWindow() { Raise(OpenMessageWindowE); }
+    public static void OpenMessageWindow() { Raise(OpenMessageWindowE); OpenClaimHelpRequest(); }
 
     public static void OpenVaultDialog() { Raise(OpenVaultDialogE); }
 
     public static void OpenInviteWindow() { Raise(OpenInviteWindowE); }
 
-    public static void OpenSendLiveWindow() { Raise(OpenSendLiveWindowE); }
+    public static void OpenSendLiveWindow() { Raise(OpenSendLiveWindowE); OpenClaimLives(); }
 }
