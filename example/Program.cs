@@ -1,5 +1,5 @@
 // The host program: plays Unity's part for Cooking Blitz. It loads the first scene, steps frames and takes
-// typed commands, one a line: frames N, call OBJECT METHOD [ARG], drop SOURCE TARGET, back, show, quit.
+// typed commands, one a line: frames N, call OBJECT METHOD [ARG], drop SOURCE TARGET, drag OBJECT DX DY, back, show, quit.
 using System;
 using System.Globalization;
 using Mercury.UI;
@@ -35,6 +35,7 @@ public static class Program
             case "frames": Frames(int.Parse(words[1])); break;
             case "call": Call(words[1], words[2], words.Length > 3 ? words[3] : null); break;
             case "drop": Drop(words[1], words[2]); break;
+            case "drag": Drag(words[1], new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture))); break;
             case "back": EngineLoop.PressKey(KeyCode.Escape); Frames(1); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -75,12 +76,26 @@ public static class Program
         Frames(1);
     }
 
+    // What the EventSystem does when the player drags the object by delta and lets it go.
+    public static void Drag(string objectName, Vector2 delta)
+    {
+        GameObject go = Find(objectName);
+        if (go == null) return;
+        PointerEventData data = new PointerEventData(EventSystem.current) { pointerDrag = go, delta = delta };
+        foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+        foreach (IDragHandler h in go.GetComponents<IDragHandler>()) h.OnDrag(data);
+        foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+        Frames(1);
+    }
+
     // What the screen shows: the active texts, the purse, and at the stall the customers' orders and the plate.
     public static string Show()
     {
         string s = string.Format("money {0} gold {1} stamina {2}\n", SaveGame.money, SaveGame.gold, SaveGame.stamina);
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             if (text.text.Length > 0 && Visible(text.transform)) s += "  " + Path(text.transform) + ": " + text.text + "\n";
+        foreach (ScrollRect scroll in UnityEngine.Object.FindObjectsOfType<ScrollRect>())
+            if (Visible(scroll.transform)) s += string.Format(CultureInfo.InvariantCulture, "  {0}: scrolled to {1:0%}\n", Path(scroll.transform), 1 - scroll.verticalNormalizedPosition);
         if (Application.loadedLevelName == "Gameplay")
             s += string.Format(CultureInfo.InvariantCulture, "stage {0}: money {1}, time left {2:0.0}s, plate [{3}]\n",
                 UIContext.Get("stage_name"), UIContext.Get("money"), UIContext.Get("game_timer"), Describe(UIContext.Get("displayed_receipt") as IOrder));

@@ -292,6 +292,7 @@ public static class Scenes
         credit.scrollRect = Child("Scroll", credit.Dialog).AddComponent<ScrollRect>();
         credit.scrollRect.viewport = (RectTransform)Child("Viewport", credit.scrollRect.gameObject).transform;
         credit.scrollRect.viewport.gameObject.AddComponent<Image>();
+        credit.scrollRect.viewport.sizeDelta = new Vector2(600, 900);
         Label("Text", credit.scrollRect.viewport.gameObject, "Cooking Blitz by Fentaza");
     }
 

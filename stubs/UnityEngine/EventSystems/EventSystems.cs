@@ -11,6 +11,8 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
 
         public GameObject pointerDrag { get; set; }
+
+        public Vector2 delta { get; set; }
     }
 
     public interface IEventSystemHandler { }

@@ -61,7 +61,11 @@ namespace UnityEngine.UI
 
         public void OnBeginDrag(PointerEventData eventData) { }
 
-        public void OnDrag(PointerEventData eventData) { }
+        // The content follows the pointer: a drag up by the viewport's height scrolls from the top to the bottom.
+        public void OnDrag(PointerEventData eventData)
+        {
+            verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition - eventData.delta.y / viewport.rect.height);
+        }
 
         public void OnEndDrag(PointerEventData eventData) { }
     }
