@@ -14,10 +14,8 @@ public static class UIEvent
     public static event Action OpenClaimLivesE;
     public static event Action OpenClaimHelpRequestE;
     public static event Action OpenCreditE;
-    public static event Action OpenMessageWindowE;
     public static event Action OpenVaultDialogE;
     public static event Action OpenInviteWindowE;
-    public static event Action OpenSendLiveWindowE;
 
     private static void Raise(Action e)
     {
@@ -56,11 +54,11 @@ public static class UIEvent
 
     public static void OpenCredit() { Raise(OpenCreditE); }
 
-    public static void OpenMessageWindow() { Raise(OpenMessageWindowE); OpenClaimHelpRequest(); }
+    public static void OpenMessageWindow() { OpenClaimHelpRequest(); }
 
     public static void OpenVaultDialog() { Raise(OpenVaultDialogE); }
 
     public static void OpenInviteWindow() { Raise(OpenInviteWindowE); }
 
-    public static void OpenSendLiveWindow() { Raise(OpenSendLiveWindowE); OpenClaimLives(); }
+    public static void OpenSendLiveWindow() { OpenClaimLives(); }
 }
