@@ -186,6 +186,9 @@ public class PlayTests
         Assert.Equal(GameState.Run, Mode.GameState);
         Assert.Equal("stage_1", Mode.CurrentStage.Id);
         Assert.Equal(SaveGame.maxStamina - 2, SaveGame.stamina);
+        Assert.Contains("Paused", Harness.Run("frames 20", "back", "frames 1"));
+        Assert.Equal(0f, Time.timeScale);
+        Harness.Run("back", "frames 1");
 
         Assert.Contains("MainMenuPanel", Harness.Run("call PauseButton OnButtonPauseClick", "call Settings BackToMenu", "frames 3"));
         Assert.Equal("MainMenu", Application.loadedLevelName);

@@ -79,7 +79,8 @@ public class PatternTypingGame : MercuryGame
         }
         SaveGame.AddStamina(-1);
 
-        // Played again from the pause window: the running play ends first.
+        // Played again from the pause window: the running play ends first, and the stage starts again once
+        // that end is handled (HandleStageFinished).
         if (ActiveGameMode != null && ActiveGameMode.GameState != GameState.GameOver)
         {
             m_isRestarting = true;
@@ -93,7 +94,10 @@ public class PatternTypingGame : MercuryGame
         load.stageId = stage.Id;
         Messenger.Instance.TriggerMessage(load);
 
-        ChangeScene(SceneConstName.Gameplay, StartStage, stage);
+        if (!m_isRestarting)
+        {
+            ChangeScene(SceneConstName.Gameplay, StartStage, stage);
+        }
         return false;
     }
 
@@ -122,6 +126,7 @@ public class PatternTypingGame : MercuryGame
         if (m_isRestarting)
         {
             m_isRestarting = false;
+            ChangeScene(SceneConstName.Gameplay, StartStage, m_stage);
             return false;
         }
 
