@@ -130,7 +130,7 @@ public class ServiceTests
             UpdateStatus? status = null;
             updater.StartUpdate(s => status = s);
             Assert.Equal("Downloading core data", UIContext.Get("core_label"));
-            Assert.IsType<float>(UIContext.Get("core_progress"));
+            Assert.Equal(0f, UIContext.Get("core_progress"));
             for (int i = 0; i < 1000 && status == null; i++) { Program.Frames(1); Thread.Sleep(10); }
             Assert.Equal(UpdateStatus.Success, status);
             Assert.Equal(files["/core/gifts.json"], Saved("gifts.json"));
@@ -188,23 +188,26 @@ public class ServiceTests
         List<string> log = new List<string>();
         AsyncDelegate greet = e => { log.Add("greet " + ((StringParam)e).param); return UniRx.Observable.NextFrame(); };
         AsyncDelegate reward = e => { log.Add("reward " + ((StringParam)e).param); return UniRx.Observable.NextFrame(); };
+        AsyncDelegate news = e => { log.Add("news " + ((StringParam)e).param); return UniRx.Observable.NextFrame(); };
         manager.Subscribe<StringParam>(greet);
         manager.Subscribe<StringParam>(reward);
+        manager.Subscribe<StringParam>(news);
 
         manager.QueueEvent(new StringParam { param = "login" }, () => log.Add("login done"));
         manager.TryRunAsync(() => log.Add("action"));
         Assert.Equal(new[] { "greet login" }, log);
-        // The waiting action runs when greet ends, and holds the focus: reward waits for its release.
+        // The waiting action runs when greet ends, and holds the focus: reward and news wait for its release.
         Program.Frames(30);
         Assert.Equal(new[] { "greet login", "action" }, log);
         manager.ReleaseAsyncFocus();
-        Program.Frames(2);
-        Assert.Equal(new[] { "greet login", "action", "reward login", "login done" }, log);
+        Program.Frames(4);
+        Assert.Equal(new[] { "greet login", "action", "reward login", "news login", "login done" }, log);
 
         // Idle, TryRunAsync runs at once; an event waits for the release.
         log.Clear();
         manager.TryRunAsync(() => log.Add("now"));
         manager.Unsubscribe<StringParam>(greet);
+        manager.Unsubscribe<StringParam>(news);
         manager.QueueEvent(new StringParam { param = "again" }, () => log.Add("again done"));
         Assert.Equal(new[] { "now" }, log);
         manager.ReleaseAsyncFocus();

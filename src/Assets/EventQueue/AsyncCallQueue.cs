@@ -128,6 +128,7 @@ namespace CustomEventQueue
             isRunningAsyncCall = false;
             if (ActionQueue.Count != 0){
                 this.TryRunAsync(ActionQueue.Dequeue());
+                return;
             }
 			if (AsyncQueue.Count != 0)
 			{
