@@ -91,7 +91,7 @@ public static class Scenes
 
     static void RegisterPrefabs()
     {
-        string[][] worlds = { new[] { "stage_0", "stage_1", "stage_2" }, new[] { "stage_3" } };
+        string[][] worlds = { new[] { "stage_0", "stage_1", "stage_2" }, new[] { "stage_3", "stage_4", "stage_5", "stage_6" } };
         for (int w = 0; w < worlds.Length; w++)
         {
             GameObject map = Prefab("world_" + w);

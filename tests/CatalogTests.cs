@@ -94,7 +94,7 @@ public class CatalogTests
     {
         Harness.Boot();
         Achievement stage = Achievement.Get("ach_stage_1"), world = Achievement.Get("ach_world_0");
-        Assert.Equal(6, Achievement.GetAll().Count);
+        Assert.Equal(9, Achievement.GetAll().Count);
         stage.Unlock();
         string toast = Harness.Run("frames 1");
         Assert.Contains("AchievementToastPanel/Title: Stage 2 cleared", toast);

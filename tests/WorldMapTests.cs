@@ -38,10 +38,8 @@ public class WorldMapTests
 
         Vector2[] line = builder.MapItems[1].GetComponent<UILineRenderer>().Points;
         Assert.Equal(new Vector2[] { At("stage_0"), At("stage_1"), At("stage_2") }, line);
-        Assert.Single(builder.MapItems[0].GetComponent<UILineRenderer>().Points);
+        Assert.Equal(new Vector2[] { At("stage_3"), At("stage_4"), At("stage_5"), At("stage_6") }, builder.MapItems[0].GetComponent<UILineRenderer>().Points);
 
-        // The dummy travelers' scores (4 to 20) name no stage of the four (0 to 3): none is placed.
-        Assert.Empty(Object.FindObjectOfType<StageTravelerView>().travelers);
         Assert.Equal(At("stage_0"), At("Marker"));
         Assert.Equal(At("stage_0"), At("PlayerTraveler"));
 
@@ -155,17 +153,12 @@ public class WorldMapTests
         Harness.Boot();
         Harness.Run("call MainMenu EnterGame");
         StageTravelerManager manager = Object.FindObjectOfType<StageTravelerManager>();
-        List<GameObject> travelers = new List<GameObject>();
-        foreach (int score in new[] { 2, 13 })
+        List<StageTravelerItem> placed = Object.FindObjectOfType<StageTravelerView>().travelers;
+        Assert.Equal(new[] { "Dayat", "Ira", "Shafiq" }, placed.ConvertAll(t => t.PlayerModel.PlayerName));
+        foreach (StageTravelerItem traveler in placed)
         {
-            GameObject traveler = Object.Instantiate(manager.TravelerPrefab);
-            traveler.GetComponent<StageTravelerItem>().SetData(new MockScoreBoardPlayerModel("p" + score, score, "P", "photo_chara00"));
-            travelers.Add(traveler);
+            Assert.Equal(manager.transform, traveler.transform.parent);
+            Assert.Equal(At("stage_" + traveler.PlayerModel.Score), traveler.transform.position);
         }
-        List<IScoreBoardItem> placed = Object.FindObjectOfType<StageTravelerView>().ShowView(travelers);
-        Assert.Single(placed);
-        Assert.Equal(manager.transform, travelers[0].transform.parent);
-        Assert.Equal(At("stage_2"), travelers[0].transform.position);
-        Assert.Null(travelers[1].transform.parent);
     }
 }
