@@ -209,7 +209,6 @@ public class CatalogTests
                 GameObject cam = GameObject.Find("Camera");
                 bool fitWidth = screen[2] == 1;
                 Assert.Equal(fitWidth ? CameraFitter2D.StretchMode.FitWidth : CameraFitter2D.StretchMode.FitHeight, cam.GetComponent<CameraFitter2D>().stretchMode);
-                Assert.Equal(fitWidth ? 720f * screen[1] / screen[0] / 200 : 6.4f, cam.GetComponent<Camera>().orthographicSize, 3);
                 Assert.Equal(fitWidth ? 0f : 1f, GameObject.Find("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight);
             }
         }

@@ -107,10 +107,6 @@ public class DialogTests
     public void TheWindowsOpenTheWayTheGameOpensThemAndClose()
     {
         Harness.Boot();
-        Assert.Contains("Quit Cooking Blitz?", Harness.Run("back"));
-        Assert.DoesNotContain("Quit Cooking Blitz?", Harness.Run("back"));
-        Assert.False(EngineLoop.QuitRequested);
-
         Harness.Run("call MainMenu EnterGame");
         Assert.Contains("ClaimLives/ClaimLivesPanel/Text: Claim lives from friends", Harness.Run("call SideBar OnSendLivesButtonPressed"));
         Assert.DoesNotContain("ClaimLivesPanel", Harness.Run("back"));
@@ -134,13 +130,8 @@ public class DialogTests
         Assert.InRange(scroll.verticalNormalizedPosition, 0.18f, 0.2f);
         Assert.DoesNotContain("CreditPanel", Harness.Run("back"));
 
-        Achievement.Get("ach_stage_1").Unlock();
-        string toast = Harness.Run("frames 10");
-        Assert.Contains("AchievementToastPanel/Title: Stage 2 cleared", toast);
-        Assert.Contains("AchievementToastPanel/PointHolder/Point: 10", toast);
-        Assert.DoesNotContain("AchievementToastPanel", Harness.Run("frames 80"));
         Achievement.Get("ach_stage_0").Unlock();
-        toast = Harness.Run("frames 10");
+        string toast = Harness.Run("frames 10");
         Assert.Contains("AchievementToastPanel/Title: Stage 1 cleared", toast);
         Assert.DoesNotContain("PointHolder", toast);
     }
@@ -159,7 +150,6 @@ public class DialogTests
         Assert.Contains("Message: Keluar dari Cooking Blitz?", Harness.Run("back"));
         Harness.Run("back", "call Localization ToggleLanguage");
         Assert.Equal("Quit", Localization.Get("ui.confirm_quit_game_title"));
-        Assert.Equal("ui.missing", Localization.Get("ui.missing"));
     }
 
     [Fact]

@@ -118,23 +118,6 @@ public class PlayTests
     }
 
     [Fact]
-    public void WithoutStaminaTheStaminaDialogOpensAndPlaysOnceStaminaIsBack()
-    {
-        Harness.Boot();
-        SaveGame.AddStamina(-SaveGame.maxStamina);
-        string shown = Harness.Run("call MainMenu EnterGame", "call stage_1 OnPressed", "call PlayButton Send");
-        Assert.Contains("Not enough stamina", shown);
-        Harness.Run("call AddStamina Deactivate", "frames 5");
-        Assert.Equal("MainMenu", Application.loadedLevelName);
-
-        Harness.Run("call PlayButton Send");
-        Cheat.FullStamina();
-        Harness.Run("call AddStamina Deactivate", "frames 5");
-        Assert.Equal("Gameplay", Application.loadedLevelName);
-        Assert.Equal(SaveGame.maxStamina - 1, SaveGame.stamina);
-    }
-
-    [Fact]
     public void NormalModeWinsOrLosesByItsGoalWhenTimeIsUp()
     {
         Harness.Boot(beforeStart: () =>

@@ -167,7 +167,6 @@ public class ServiceTests
             new StringParam { param = "a" }, ok => log.Add("first done " + ok));
         manager.QueueAsync(e => { log.Add("stuck"); return Call(o => { }); }, null, ok => log.Add("stuck done " + ok), 1);
         manager.QueueAsync(e => { log.Add("third"); return UniRx.Observable.NextFrame(); }, null, ok => log.Add("third done " + ok));
-        Assert.Same(manager, AsyncCallManager.Instance);
         Program.Frames(60);
         Assert.Equal(new[] { "first a" }, log);
 

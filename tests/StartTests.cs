@@ -26,8 +26,8 @@ public class StartTests
     {
         Harness.Boot();
         Assert.Contains("Message: Quit Cooking Blitz?", Harness.Run("back"));
-        string closed = Harness.Run("call ConfirmationDialog NoPressed");
-        Assert.DoesNotContain("Quit Cooking Blitz?", closed);
+        Assert.DoesNotContain("Quit Cooking Blitz?", Harness.Run("back"));
+        Assert.DoesNotContain("Quit Cooking Blitz?", Harness.Run("back", "call ConfirmationDialog NoPressed"));
         Assert.False(EngineLoop.QuitRequested);
 
         Harness.Run("back", "call ConfirmationDialog YesPressed");

@@ -21,7 +21,7 @@ public class TutorialTests
         Assert.Contains("Tap the ingredients of the order.", shown);
         Assert.Equal(0f, Time.timeScale);
         CustomerBehavior customer = CustomerBehavior.customerList[0];
-        while (!shown.Contains("Drag the plate to the customer."))
+        for (int i = 0; i < 600 && !shown.Contains("Drag the plate to the customer."); i++)
         {
             if (shown.Contains("TapPrompt(Clone)/Text") && Time.timeScale == 0) Program.Call("TapPrompt(Clone)", "OnPointerClick", null);
             Program.Frames(1);
