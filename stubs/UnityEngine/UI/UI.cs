@@ -37,22 +37,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool m_isOn = true;
-
-        // Setting a new value raises onValueChanged, as in Unity.
-        public bool isOn
-        {
-            get { return m_isOn; }
-            set
-            {
-                if (m_isOn == value) return;
-                m_isOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn = true;
     }
 
     [RequireComponent(typeof(RectTransform))]
