@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Finish(); }
 
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, routine); }
-
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> delayedDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static bool inFrame;
 
@@ -44,8 +43,6 @@ namespace UnityEngine
                 Time.frameCount++;
                 keysDown = keysPressed;
                 keysPressed = new HashSet<KeyCode>();
-                foreach (KeyValuePair<Object, float> d in delayedDestroy.ToArray())
-                    if (Time.time >= d.Value) { delayedDestroy.Remove(d); Destroy(d.Key, 0f); }
                 while (pendingStart.Count > 0)
                 {
                     MonoBehaviour b = pendingStart[0];
@@ -112,7 +109,6 @@ namespace UnityEngine
             coroutines.Clear();
             pendingStart.Clear();
             pendingDestroy.Clear();
-            delayedDestroy.Clear();
             prefabs.Clear();
             scenes.Clear();
             keysPressed.Clear();
@@ -173,7 +169,7 @@ namespace UnityEngine
                 b.live = false;
                 Call(b, "OnDisable");
             }
-            if (!b.go.activeInHierarchy) StopCoroutines(b, null);
+            if (!b.go.activeInHierarchy) StopCoroutines(b);
         }
 
         // Calls a message method by name (any access, inherited too); false if the behaviour has none.
@@ -217,11 +213,10 @@ namespace UnityEngine
             return found;
         }
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
             if (obj == null) return;
-            if (t > 0f) delayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-            else if (!inFrame) DestroyNow(obj);
+            if (!inFrame) DestroyNow(obj);
             else if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
 
@@ -258,7 +253,7 @@ namespace UnityEngine
             if (c is MonoBehaviour b)
             {
                 if (b.live) { b.live = false; Call(b, "OnDisable"); }
-                StopCoroutines(b, null);
+                StopCoroutines(b);
                 if (b.awoken) Call(b, "OnDestroy");
             }
             Forget(c);
@@ -362,10 +357,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.ToArray())
-                if (c.owner == owner && (routine == null || c.routine == routine)) c.Finish();
+                if (c.owner == owner) c.Finish();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
 
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-        public static void Destroy(Object obj, float t = 0f) { EngineLoop.Destroy(obj, t); }
+        public static void Destroy(Object obj) { EngineLoop.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -61,8 +61,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
             return found.ToArray();
         }
-
-        public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineLoop.Clone(original, null); }
 
