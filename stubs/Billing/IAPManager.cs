@@ -11,7 +11,7 @@ namespace Fentaza.IAP
 
 public static class IAPManager
 {
-    public enum Outcome { Failed, Cancelled, Success }
+    public enum Outcome { Failed, Success }
 
     // Only a test sets this; the game always meets the default.
     public static Outcome outcome = Outcome.Failed;
@@ -21,8 +21,7 @@ public static class IAPManager
     public static void Purchase(string itemId)
     {
         var result = new Fentaza.IAP.IAPItemResult { ItemId = itemId };
-        Action<Fentaza.IAP.IAPItemResult> handler =
-            outcome == Outcome.Success ? OnPurchaseSuccess : outcome == Outcome.Cancelled ? OnPurchaseCancelled : OnPurchaseFailed;
+        Action<Fentaza.IAP.IAPItemResult> handler = outcome == Outcome.Success ? OnPurchaseSuccess : OnPurchaseFailed;
         if (handler != null) handler(result);
     }
 }

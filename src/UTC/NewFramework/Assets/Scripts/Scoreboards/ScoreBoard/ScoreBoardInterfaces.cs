@@ -25,7 +25,6 @@ namespace CustomScoreBoard
     public interface IScoreBoardView
     {
         List<IScoreBoardItem> ShowView(List<GameObject> gameObjects);
-        void RefreshPhoto();
     }
 
     public interface IScoreBoardBuilder
