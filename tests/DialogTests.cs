@@ -186,3 +186,16 @@ public class DialogTests
         Assert.DoesNotContain("AnnouncementPanel", Harness.Run("call Announcement CloseButton"));
     }
 }
+
+namespace Message
+{
+    public class MessageResult : IMessageResult
+    {
+        public MessageResult(IList<IMessageModel> messages)
+        {
+            this.messages = messages;
+        }
+
+        public IList<IMessageModel> messages { get; private set; }
+    }
+}

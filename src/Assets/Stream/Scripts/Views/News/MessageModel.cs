@@ -37,14 +37,4 @@ namespace Message
         public DateTime EndDate { get; private set; }
         public string Scope { get; private set; }
     }
-
-    public class MessageResult : IMessageResult
-    {
-        public MessageResult(IList<IMessageModel> messages)
-        {
-            this.messages = messages;
-        }
-
-        public IList<IMessageModel> messages { get; private set; }
-    }
 }
