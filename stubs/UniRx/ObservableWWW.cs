@@ -20,7 +20,6 @@ namespace UniRx
 
         static IObservable<T> Fetch<T>(string url, Dictionary<string, string> headers, IProgress<float> progress, Func<WWW, T> result)
         {
-            if (headers != null && headers.Count > 0) throw new NotSupportedException("ObservableWWW: request headers");
             return Rx.Create<T>(observer =>
             {
                 var www = new WWW(url);

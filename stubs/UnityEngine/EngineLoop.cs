@@ -226,8 +226,7 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if ((object)go == null)
             {
-                if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
-                else if (obj is Component c) DestroyComponent(c);
+                if (obj is Component c) DestroyComponent(c);
                 else obj.destroyed = true;
                 return;
             }

@@ -30,16 +30,11 @@ namespace UnityEngine
             return found == null ? new T[0] : new[] { found };
         }
 
-        // The file Resources/<path>.<any extension> beside the running assembly.
+        // The file Resources/<path>.json beside the running assembly.
         static TextAsset LoadText(string path)
         {
-            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            string dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return null;
-            foreach (string ext in new[] { ".json", ".txt", ".bytes" })
-                if (File.Exists(full + ext)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(full + ext));
-            string[] any = Directory.GetFiles(dir, Path.GetFileName(full) + ".*");
-            return any.Length > 0 ? new TextAsset(Path.GetFileName(path), File.ReadAllBytes(any[0])) : null;
+            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            return File.Exists(full) ? new TextAsset(Path.GetFileName(path), File.ReadAllBytes(full)) : null;
         }
 
         static Sprite PlaceholderSprite(string path)

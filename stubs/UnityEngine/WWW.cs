@@ -45,18 +45,8 @@ namespace UnityEngine
 
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
-        // Nothing is drawn, so the texture is blank; a PNG gives its size.
-        public Texture2D texture
-        {
-            get
-            {
-                byte[] b = bytes;
-                bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
-                return new Texture2D(png ? ReadInt(b, 16) : 1, png ? ReadInt(b, 20) : 1);
-            }
-        }
-
-        static int ReadInt(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
+        // Nothing is drawn, so the texture is blank, 1 by 1 like the placeholder sprites.
+        public Texture2D texture { get { return new Texture2D(1, 1); } }
 
         public void Dispose() { }
     }
