@@ -16,7 +16,10 @@ public static class IAPManager
     // Only a test sets this; the game always meets the default.
     public static Outcome outcome = Outcome.Failed;
 
-    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseSuccess, OnPurchaseCancelled, OnPurchaseFailed;
+    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseSuccess, OnPurchaseFailed;
+
+    // No store to cancel in: the game subscribes, nothing raises it.
+    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseCancelled { add { } remove { } }
 
     public static void Purchase(string itemId)
     {
