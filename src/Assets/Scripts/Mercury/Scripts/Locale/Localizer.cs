@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Text.Json;
 using Mercury.Util;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,13 +11,13 @@ public class Localization
     private static Localization s_current;
 
     public readonly string id;
-    private readonly Dictionary<string, string> m_words;
+    private readonly JSONObject m_words;
 
     private Localization(string id)
     {
         this.id = id;
         TextAsset data = ResourceManager.Load<TextAsset>("localization_" + id);
-        m_words = JsonSerializer.Deserialize<Dictionary<string, string>>(data.text);
+        m_words = new JSONObject(data.text);
     }
 
     public static void SetLanguage(string id)
@@ -37,8 +35,8 @@ public class Localization
         {
             SetLanguage(LocalizationController.GetDefaultLanguage());
         }
-        string word;
-        return s_current.m_words.TryGetValue(key, out word) ? word : key;
+        JSONObject word = s_current.m_words[key];
+        return word != null ? word.str : key;
     }
 }
 
