@@ -3,8 +3,7 @@ using Mercury;
 using UnityEngine;
 
 // What a stage of the world map and a special stage share.
-public interface IStage
-{
+public interface IStage {
     string Id { get; }
     string Name { get; }
     World World { get; }
@@ -28,20 +27,17 @@ public interface IStage
     void AddPlayCount(int amount = 1);
 }
 
-public interface IStageValidator
-{
+public interface IStageValidator {
     bool CheckValidity();
     void PerformRequiredAction();
     string ActionLabel { get; }
 }
 
-public interface IReward
-{
+public interface IReward {
 }
 
 // A reward of a special stage's result, as its data names it.
-public class GoldReward : IReward
-{
+public class GoldReward : IReward {
     public readonly string id;
     public readonly string name;
     public readonly string description;
@@ -49,8 +45,7 @@ public class GoldReward : IReward
     public readonly int amount;
     public readonly IStageValidator validator;
 
-    public GoldReward(string id, string name, string description, Sprite icon, int amount, IStageValidator validator)
-    {
+    public GoldReward(string id, string name, string description, Sprite icon, int amount, IStageValidator validator) {
         this.id = id;
         this.name = name;
         this.description = description;

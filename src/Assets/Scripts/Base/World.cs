@@ -4,8 +4,7 @@ using UnityEngine;
 
 // A chapter of the world map. The first world is open; a later one can be unlocked once the
 // last stage of the world before it is cleared, and opens unlock_time seconds after its unlock starts.
-public class World
-{
+public class World {
     private static List<World> s_worldList;
     private static Dictionary<string, World> s_worlds;
 
@@ -17,8 +16,7 @@ public class World
     private readonly string m_gpgsAchievementId;
     private World m_prev;
 
-    private World(JSONObject data)
-    {
+    private World(JSONObject data) {
         m_id = data["world_id"].str;
         m_prefab = data["prefab"].str;
         m_height = data["height"].f;
@@ -27,13 +25,11 @@ public class World
         m_gpgsAchievementId = data["gpgs_achievement_id"].str;
     }
 
-    public static void Init()
-    {
+    public static void Init() {
         s_worldList = new List<World>();
         s_worlds = new Dictionary<string, World>();
         JSONObject jsonData = new JSONObject(ResourceManager.Load<TextAsset>("world").text);
-        for (int i = 0; i < jsonData.Count; i++)
-        {
+        for (int i = 0; i < jsonData.Count; i++) {
             World world = new World(jsonData[i]);
             world.m_prev = i > 0 ? s_worldList[i - 1] : null;
             s_worldList.Add(world);
@@ -41,10 +37,8 @@ public class World
         }
     }
 
-    public static World Get(string id)
-    {
-        if (s_worlds == null)
-        {
+    public static World Get(string id) {
+        if (s_worlds == null) {
             Init();
         }
         World world = null;
@@ -52,37 +46,41 @@ public class World
         return world;
     }
 
-    public static World[] GetAll()
-    {
-        if (s_worlds == null)
-        {
+    public static World[] GetAll() {
+        if (s_worlds == null) {
             Init();
         }
         return s_worldList.ToArray();
     }
 
-    public string Id { get { return m_id; } }
+    public string Id {
+        get { return m_id; }
+    }
 
-    public GameObject Prefab { get { return ResourceManager.Load<GameObject>(m_prefab); } }
+    public GameObject Prefab {
+        get { return ResourceManager.Load<GameObject>(m_prefab); }
+    }
 
-    public float Height { get { return m_height; } }
+    public float Height {
+        get { return m_height; }
+    }
 
-    public Achievement Achievement { get { return Achievement.Get(m_achievementId); } }
+    public Achievement Achievement {
+        get { return Achievement.Get(m_achievementId); }
+    }
 
-    public string GPGSAchievementId { get { return m_gpgsAchievementId; } }
+    public string GPGSAchievementId {
+        get { return m_gpgsAchievementId; }
+    }
 
     // Whether its unlock has started.
-    public bool Status
-    {
+    public bool Status {
         get { return m_prev == null || PlayerPrefs.HasKey(m_id + "_unlock"); }
     }
 
-    public bool CanUnlock
-    {
-        get
-        {
-            if (m_prev == null)
-            {
+    public bool CanUnlock {
+        get {
+            if (m_prev == null) {
                 return true;
             }
             List<Stage> stages = m_prev.GetStages();
@@ -90,30 +88,24 @@ public class World
         }
     }
 
-    public bool IsOpened
-    {
-        get
-        {
-            if (m_prev == null)
-            {
+    public bool IsOpened {
+        get {
+            if (m_prev == null) {
                 return true;
             }
             return Status && TimeUtil.CurrentUnix >= double.Parse(PlayerPrefs.GetString(m_id + "_unlock")) + m_unlockTime;
         }
     }
 
-    public void StartUnlock()
-    {
-        if (!Status)
-        {
+    public void StartUnlock() {
+        if (!Status) {
             PlayerPrefs.SetString(m_id + "_unlock", TimeUtil.CurrentUnix.ToString("R"));
             PlayerPrefs.Save();
         }
     }
 
     // Its stages in map order.
-    public List<Stage> GetStages()
-    {
+    public List<Stage> GetStages() {
         List<Stage> stages = Stage.GetByWorldId(m_id);
         stages.Sort((a, b) => a.WorldMapId.CompareTo(b.WorldMapId));
         return stages;
