@@ -11,18 +11,20 @@ namespace Fentaza.IAP
 
 public static class IAPManager
 {
-    public enum Outcome { Failed, Cancelled, Success }
+    public enum Outcome { Failed, Success }
 
     // Only a test sets this; the game always meets the default.
     public static Outcome outcome = Outcome.Failed;
 
-    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseSuccess, OnPurchaseCancelled, OnPurchaseFailed;
+    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseSuccess, OnPurchaseFailed;
+
+    // No store to cancel in: the game subscribes, nothing raises it.
+    public static event Action<Fentaza.IAP.IAPItemResult> OnPurchaseCancelled { add { } remove { } }
 
     public static void Purchase(string itemId)
     {
         var result = new Fentaza.IAP.IAPItemResult { ItemId = itemId };
-        Action<Fentaza.IAP.IAPItemResult> handler =
-            outcome == Outcome.Success ? OnPurchaseSuccess : outcome == Outcome.Cancelled ? OnPurchaseCancelled : OnPurchaseFailed;
+        Action<Fentaza.IAP.IAPItemResult> handler = outcome == Outcome.Success ? OnPurchaseSuccess : OnPurchaseFailed;
         if (handler != null) handler(result);
     }
 }
