@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CustomScoreBoard;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
