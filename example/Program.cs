@@ -23,7 +23,8 @@ public static class Program
             if (words.Length == 0) continue;
             if (words[0] == "quit") break;
             Console.WriteLine("> " + line.Trim());
-            Run(words);
+            try { Run(words); }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("bad command: " + e.Message); }
         }
         return 0;
     }

@@ -75,8 +75,8 @@ public class ServiceTests
             files["/berry_test.txt"] = "berry 1";
             files["/files.json"] = list.Replace("{0}", "1");
             FileUpdater updater = new GameObject("FileUpdater").AddComponent<FileUpdater>();
-            updater.fileListUrl = root + "unused.json";
-            updater.testFileListUrl = root + "files.json";
+            updater.fileListUrl = root + "files.json";
+            updater.testFileListUrl = root + "test_files.json";
             updater.versionTableKey = "file_versions";
             updater.updateLabelKey = "update_label";
             updater.updateProgressKey = "update_progress";
@@ -102,7 +102,13 @@ public class ServiceTests
             Assert.Equal(new[] { "/files.json", "/files.json", "/files.json" }, asked.Where(p => p == "/files.json"));
             Assert.Single(asked, "/apple.txt");
             Assert.Equal(2, asked.Count(p => p == "/berry_test.txt"));
-            Assert.DoesNotContain("/unused.json", asked);
+            Assert.DoesNotContain("/test_files.json", asked);
+
+            // A file that fails to download: a fail, and the versions stay as they were.
+            files["/files.json"] = list.Replace("{0}", "2").Replace("apple", "cherry");
+            Assert.Equal(UpdateStatus.Fail, Update(updater));
+            Assert.Contains("/cherry.txt", asked);
+            Assert.Equal(2, Storage.Deserialize("file_versions", new Dictionary<string, int>()).Count);
 
             // No connection: a fail, and nothing is asked for.
             Application.internetReachability = NetworkReachability.NotReachable;
@@ -140,12 +146,12 @@ public class ServiceTests
             Assert.Null(UIContext.Get("core_label"));
             Assert.Null(UIContext.Get("core_progress"));
 
-            // A file the server does not have is not written; the updater still answers.
+            // A file the server does not have is not written, and the updater answers a fail.
             TestUpdater missing = new GameObject("TestUpdater").AddComponent<TestUpdater>();
             missing.coreDataUrl = root + "core/none.json";
             missing.updateLabelKey = "core_label";
             missing.updateProgressKey = "core_progress";
-            Assert.Equal(UpdateStatus.Success, Update(missing));
+            Assert.Equal(UpdateStatus.Fail, Update(missing));
             Assert.Null(Saved("none.json"));
         }
     }

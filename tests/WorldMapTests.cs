@@ -52,6 +52,12 @@ public class WorldMapTests
         Assert.Equal(At("stage_2"), At("Marker"));
         Assert.Equal("map/star_3 2", Look("stage_1"));
         Assert.Equal("map/star_0 3", Look("stage_2"));
+
+        // A map that stands elsewhere: the line still joins its stages where they stand.
+        MapItem first = Object.FindObjectOfType<MapBuilder>().MapItems[1];
+        first.transform.position = new Vector3(0, 1280, 0);
+        first.gameObject.SendMessage("Start");
+        Assert.Equal(new Vector2[] { At("stage_0"), At("stage_1"), At("stage_2") }, first.GetComponent<UILineRenderer>().Points);
     }
 
     [Fact]

@@ -3,13 +3,15 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
 
         public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException("Android only"); }
 
         public T GetStatic<T>(string fieldName) { throw new NotSupportedException("Android only"); }
+
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public static string loadedLevelName { get; internal set; } = "";
 
-        // Destroys the objects not kept by DontDestroyOnLoad, then runs the setup the host registered for the scene.
+        // Destroys the objects not kept by DontDestroyOnLoad, runs the setup the host registered for the scene, then sends OnLevelWasLoaded.
         public static void LoadLevel(string name) { EngineLoop.LoadLevel(-1, name); }
 
         public static void LoadLevel(int index) { EngineLoop.LoadLevel(index, null); }

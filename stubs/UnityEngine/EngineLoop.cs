@@ -139,6 +139,8 @@ namespace UnityEngine
             Application.loadedLevel = index;
             Application.loadedLevelName = scenes[index].Key;
             scenes[index].Value();
+            foreach (MonoBehaviour b in behaviours.ToArray())
+                if (b.live) Call(b, "OnLevelWasLoaded", index);
         }
 
         // Brings a whole hierarchy's behaviours in line with its activity: Awake, OnEnable, OnDisable.

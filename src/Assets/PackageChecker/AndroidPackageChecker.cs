@@ -15,9 +15,13 @@ public class AndroidPackageChecker : IPackageChecker
 		catch (System.Exception e){
 			Debug.Log ("exception" + e.Message);
 		}
+		pm.Dispose();
+		ca.Dispose();
+		up.Dispose();
 		if (launchIntent == null){
 			return false;
 		}
+		launchIntent.Dispose();
 		return true;
 	}
 	

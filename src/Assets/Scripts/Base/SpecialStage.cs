@@ -341,7 +341,7 @@ public class SpecialStage : IStage {
     }
 
     public void AddPlayCount(int amount = 1) {
-        SaveGame.AddStagePlayCount(m_stageId, 1);
+        SaveGame.AddStagePlayCount(m_stageId, amount);
         ObscuredPrefs.SetDouble(m_stageId + "_last", TimeUtil.CurrentUnix);
     }
 

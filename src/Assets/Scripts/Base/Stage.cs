@@ -345,7 +345,7 @@ public class Stage : IStage {
     }
 
     public void AddPlayCount(int amount = 1) {
-        SaveGame.AddStagePlayCount(m_stageId, 1);
+        SaveGame.AddStagePlayCount(m_stageId, amount);
     }
 
     public bool Buy() {

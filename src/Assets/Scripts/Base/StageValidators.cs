@@ -36,7 +36,7 @@ public class PackageStageValidator : BaseStageValidator {
 
     public override void PerformRequiredAction() {
         if (!CheckValidity()) {
-            Application.OpenURL(m_androidUrl);
+            Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? m_iosUrl : m_androidUrl);
         }
     }
 }

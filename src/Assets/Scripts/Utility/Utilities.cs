@@ -50,9 +50,9 @@ namespace Utilities
             }
         }
 
-        public static Coroutine BatchDownloadImage(Dictionary<Image, string> images, bool useCache)
+        public static Coroutine BatchDownloadImage(Dictionary<Image, string> images, bool useCache, System.Action onComplete = null)
         {
-            return Runner.StartCoroutine(BatchDownloadCo(new Dictionary<Image, string>(images), useCache));
+            return Runner.StartCoroutine(BatchDownloadCo(new Dictionary<Image, string>(images), useCache, onComplete));
         }
 
         public static void StopDownload(Coroutine download)
@@ -60,27 +60,33 @@ namespace Utilities
             Runner.StopCoroutine(download);
         }
 
-        private static IEnumerator BatchDownloadCo(Dictionary<Image, string> images, bool useCache)
+        private static IEnumerator BatchDownloadCo(Dictionary<Image, string> images, bool useCache, System.Action onComplete)
         {
             foreach (KeyValuePair<Image, string> pair in images)
             {
                 Sprite sprite;
                 if (!useCache || !s_cache.TryGetValue(pair.Value, out sprite))
                 {
-                    WWW www = new WWW(pair.Value);
-                    yield return www;
-                    if (!string.IsNullOrEmpty(www.error))
+                    using (WWW www = new WWW(pair.Value))
                     {
-                        continue;
+                        yield return www;
+                        if (!string.IsNullOrEmpty(www.error))
+                        {
+                            continue;
+                        }
+                        Texture2D texture = www.texture;
+                        sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                        s_cache[pair.Value] = sprite;
                     }
-                    Texture2D texture = www.texture;
-                    sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                    s_cache[pair.Value] = sprite;
                 }
                 if (pair.Key != null)
                 {
                     pair.Key.sprite = sprite;
                 }
+            }
+            if (onComplete != null)
+            {
+                onComplete();
             }
         }
     }

@@ -98,7 +98,7 @@ public class FileUpdater : BaseUpdater
                 //OnNext 傳回null 相當於沒有檔案需要更新下載時。
                 observer.OnNext(null);
                 observer.OnCompleted();
-            }).Subscribe();
+            }).Subscribe(_ => { }, observer.OnError);
 
             return Disposable.Empty;
         });
@@ -115,7 +115,7 @@ public class FileUpdater : BaseUpdater
             UIContext.Store(updateProgressKey, x);
         });
 
-        return ObservableWWW.Get(testFileListUrl, null, notify).Do(result =>
+        return ObservableWWW.Get(fileListUrl, null, notify).Do(result =>
         {
             m_fileList = new JSONObject(result);
         });

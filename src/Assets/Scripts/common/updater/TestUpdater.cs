@@ -54,8 +54,9 @@ public class TestUpdater : BaseUpdater
 
         if(m_callback != null)
         {
-            m_callback(UpdateStatus.Success);
+            m_callback(string.IsNullOrEmpty(www.error) ? UpdateStatus.Success : UpdateStatus.Fail);
         }
+        www.Dispose();
     }
 
     void DownloadFiles()

@@ -15,7 +15,7 @@ public class StageLineRenderer : MonoBehaviour
         pos = new List<Vector2>();
         foreach (StageSelectItem item in holder.stageList)
         {
-            pos.Add(item.GetComponent<RectTransform>().localToWorldMatrix * item.GetComponent<RectTransform>().localPosition);
+            pos.Add(item.GetComponent<RectTransform>().position);
         }
 
         lineRenderer.Points = pos.ToArray();

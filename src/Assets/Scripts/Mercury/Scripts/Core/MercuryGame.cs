@@ -41,13 +41,18 @@ namespace Mercury
             StartCoroutine(ChangeSceneCo(sceneName, callback, parameter));
         }
 
+        // Unity calls it once the level has loaded (the load ends with the frame), before the new scene's objects start.
+        private void OnLevelWasLoaded(int level)
+        {
+            if (onSceneChanged != null)
+            {
+                onSceneChanged(level);
+            }
+        }
+
         private IEnumerator ChangeSceneCo(string sceneName, Func<object[], IEnumerator> callback, object[] parameter)
         {
             Application.LoadLevel(sceneName);
-            if (onSceneChanged != null)
-            {
-                onSceneChanged(Application.loadedLevel);
-            }
 
             // Let the new scene's objects start first.
             yield return null;

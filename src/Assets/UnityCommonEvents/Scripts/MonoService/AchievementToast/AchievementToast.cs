@@ -68,6 +68,8 @@ public class AchievementToast : UIDialogWindow {
 			});
 		} else {
 			this.Dialog.SetActive(true);
+			this.StopAllCoroutines();
+			this.StartCoroutine(DelayAndDissapear(ShowDuration));
 		}
 	}
 

@@ -449,7 +449,7 @@ public abstract class PatternTypingGameMode : BaseGameMode{
                 SaveGame.latestStage = m_currentStage.NextStage.WorldMapId;
 
                 World toUnlock = m_currentStage.NextStage.World;
-                if (!curWorld.Id.Equals(toUnlock.Id))
+                if (curWorld == null || !curWorld.Id.Equals(toUnlock.Id))
                 {
                     toUnlock.StartUnlock();
                 }
