@@ -45,9 +45,9 @@ namespace CustomEventQueue
                 isRunningAsyncCall = true;
                 Debug.Log("<color=cyan>Calling async call</color>");
                 func(e).Timeout(new TimeSpan(0,0,timeoutSeconds)).CatchIgnore(
-                    (Exception obj) =>
+                    (Exception exception) =>
                     {
-                        Debug.LogException(obj);
+                        Debug.LogException(exception);
                         ProcessNextInQueue();
                         if (completeCallback != null)
                         {
@@ -55,7 +55,7 @@ namespace CustomEventQueue
                         }
                     }
                 )
-					.Subscribe((UniRx.Unit obj) => {
+					.Subscribe((UniRx.Unit unit) => {
 						Debug.Log("<color=cyan>Next Queue</color>");
 						ProcessNextInQueue();
 						if (completeCallback != null)
@@ -101,23 +101,23 @@ namespace CustomEventQueue
 
 		public void QueueEvent<T>(T customEvent, Action OnQueueCompleted = null, int timeoutSecondsPerAsyncCall = 10) where T : EventParam
 		{
-			var Eventname = typeof(T).Name;
+			var eventName = typeof(T).Name;
 
-			if (queueList.ContainsKey(Eventname) && queueList[Eventname].Count > 0)
+			if (queueList.ContainsKey(eventName) && queueList[eventName].Count > 0)
 			{
-				var queues = queueList[Eventname];
+				var queues = queueList[eventName];
 				for (int i = 0; i < queues.Count - 1; i++)
 				{
 					QueueAsync(queues[i], customEvent,null, timeoutSecondsPerAsyncCall);
 				}
 
-				QueueAsync(queues[queues.Count - 1], customEvent, delegate (bool obj)
+				QueueAsync(queues[queues.Count - 1], customEvent, delegate (bool succeeded)
 				{
 					if (OnQueueCompleted != null)
 					{
 						OnQueueCompleted();
 					}
-					Debug.Log("<color=orange>" + Eventname + " Event Queue Finished</color>");
+					Debug.Log("<color=orange>" + eventName + " Event Queue Finished</color>");
 				},timeoutSecondsPerAsyncCall);
 
 			}

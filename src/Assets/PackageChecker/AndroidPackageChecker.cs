@@ -5,19 +5,19 @@ public class AndroidPackageChecker : IPackageChecker
 	#region Public Methods
 
 	public bool isPackageInstalled(string packageName, string appID){
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject> ("currentActivity");
-		AndroidJavaObject pm = ca.Call<AndroidJavaObject>("getPackageManager");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
+		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 		AndroidJavaObject launchIntent = null;
 		try {
-			launchIntent = pm.Call<AndroidJavaObject> ("getLaunchIntentForPackage", packageName);
+			launchIntent = packageManager.Call<AndroidJavaObject> ("getLaunchIntentForPackage", packageName);
 		}
 		catch (System.Exception e){
 			Debug.Log ("exception" + e.Message);
 		}
-		pm.Dispose();
-		ca.Dispose();
-		up.Dispose();
+		packageManager.Dispose();
+		currentActivity.Dispose();
+		unityPlayer.Dispose();
 		if (launchIntent == null){
 			return false;
 		}

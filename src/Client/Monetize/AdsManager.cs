@@ -11,7 +11,7 @@ public class AdsManager : HiddenSingleton<AdsManager>
 
     public static event OnVideoEndHandler OnVideoCompleteE;
     public static event OnVideoEndHandler OnVideoClosedE;
-    public static event OnInstersitialClosedHandler OnInterstitialClosedE;
+    public static event OnInterstitialClosedHandler OnInterstitialClosedE;
 
     void Awake()
     {
@@ -76,6 +76,6 @@ public class AdsManager : HiddenSingleton<AdsManager>
             OnVideoClosedE();
     }
 
-    public delegate void OnInstersitialClosedHandler();
+    public delegate void OnInterstitialClosedHandler();
     public delegate void OnVideoEndHandler();
 }

@@ -64,12 +64,12 @@ public class CrossPromotion
 	public static void Init()
 	{
 		s_crossPromotions = new Dictionary<string, CrossPromotion>();
-		TextAsset o = ResourceManager.Load<TextAsset>("crosspromo");
-		JSONObject json = new JSONObject(o.text);
+		TextAsset textAsset = ResourceManager.Load<TextAsset>("crosspromo");
+		JSONObject json = new JSONObject(textAsset.text);
 		for(int i=0; i<json.Count; i++)
 		{
-			CrossPromotion iap = new CrossPromotion(json[i]);
-			s_crossPromotions.Add(iap.Id, iap);
+			CrossPromotion crossPromotion = new CrossPromotion(json[i]);
+			s_crossPromotions.Add(crossPromotion.Id, crossPromotion);
 		}
 		s_isInitialized = true;
 	}

@@ -53,8 +53,8 @@ public class IapItem
 
 	public static void Init()
 	{
-		TextAsset o = ResourceManager.Load<TextAsset>("iap");
-		JSONObject json = new JSONObject(o.text);
+		TextAsset textAsset = ResourceManager.Load<TextAsset>("iap");
+		JSONObject json = new JSONObject(textAsset.text);
 		s_iaps = new Dictionary<string, IapItem>();
 		s_iapList = new IapItem[json.Count];
 		for(int i=0; i<json.Count; i++)

@@ -47,7 +47,7 @@ public class SpecialStage : IStage {
     private readonly string m_stageId;
     private readonly string m_name;
     private readonly string m_achievementId;
-    private readonly string m_leaderbordId;
+    private readonly string m_leaderboardId;
     private readonly float m_cd;
     private readonly string m_challengeId;
     private readonly double m_validityStart;
@@ -90,7 +90,7 @@ public class SpecialStage : IStage {
         m_stageId = data["stage_id"].str;
         m_name = data["name"].str;
         m_achievementId = data["achievement_id"].str;
-        m_leaderbordId = data["leaderboard_id"].str;
+        m_leaderboardId = data["leaderboard_id"].str;
         m_cd = data["cooldown"].f;
         m_challengeId = data["challenge_id"].str;
         m_validityStart = data["validity_start"].n;
@@ -174,7 +174,7 @@ public class SpecialStage : IStage {
     }
 
     public string LeaderboardId {
-        get { return m_leaderbordId; }
+        get { return m_leaderboardId; }
     }
 
     public float Cooldown {

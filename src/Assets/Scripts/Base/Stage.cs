@@ -70,7 +70,7 @@ public class Stage : IStage {
     private readonly string m_name;
     private readonly string m_worldId;
     private readonly string m_achievementId;
-    private readonly string m_leaderbordId;
+    private readonly string m_leaderboardId;
     private readonly int m_worldMapId;
     private readonly string m_bundleId;
     private readonly string m_nextStageId;
@@ -112,7 +112,7 @@ public class Stage : IStage {
         m_name = "Stage " + stageNumber.ToString();
         m_worldId = data["world_id"].str;
         m_achievementId = data["achievement_id"].str;
-        m_leaderbordId = data["leaderboard_id"].str;
+        m_leaderboardId = data["leaderboard_id"].str;
         m_worldMapId = (int)data["world_map_id"].i;
         m_prevStageId = data["buy_condition"].str;
         m_bundleId = data["bundle_id"].str;
@@ -185,7 +185,7 @@ public class Stage : IStage {
     }
 
     public string LeaderboardId {
-        get { return m_leaderbordId; }
+        get { return m_leaderboardId; }
     }
 
     public int WorldMapId {

@@ -7,9 +7,9 @@ namespace CustomEventQueue
     {
         public QueueParam(System.Action onCompleteCallback)
         {
-            OncompleteCallback = onCompleteCallback;
+            OnCompleteCallback = onCompleteCallback;
         }
 
-        public System.Action OncompleteCallback { get; private set; }
+        public System.Action OnCompleteCallback { get; private set; }
     }
 }

@@ -39,14 +39,14 @@ public static class Cheat {
   }
 
   public static void AutoServe () {
-    foreach (CustomerBehavior itrb in CustomerBehavior.customerList) {
-      if (!itrb.gameObject.activeInHierarchy)
+    foreach (CustomerBehavior customer in CustomerBehavior.customerList) {
+      if (!customer.gameObject.activeInHierarchy)
         continue;
 
       // Clear the ingredient.
       Messenger.Instance.TriggerMessage(ClearIngredientMessage.Instance);
 
-      IOrder order = itrb.Order;
+      IOrder order = customer.Order;
       if (order != null) {
         foreach (IIngredientSlot ingSlot in order.IngredientSlots) {
           foreach (IIngredient ing in ingSlot.Content) {
@@ -57,7 +57,7 @@ public static class Cheat {
         }
         
         SubmitOrderMessage submitMsg = SubmitOrderMessage.Obtain();
-        submitMsg.targetToServe = itrb;
+        submitMsg.targetToServe = customer;
         Messenger.Instance.QueueMessage(submitMsg, 0F);
 
         break;
@@ -66,9 +66,9 @@ public static class Cheat {
   }
 
   public static void InstantSkip () {
-    foreach (CustomerBehavior itrb in CustomerBehavior.customerList) {
-      if (itrb.gameObject.activeInHierarchy) {
-        itrb.GoAway();
+    foreach (CustomerBehavior customer in CustomerBehavior.customerList) {
+      if (customer.gameObject.activeInHierarchy) {
+        customer.GoAway();
         break;
       }
     }

@@ -36,16 +36,16 @@ public class AnnouncementBroker {
   private void OpenPlayStore () {
     string path = "market://details?id=" + Application.bundleIdentifier;
     Application.OpenURL(path);
-    HasReviewed();
+    MarkReviewed();
   }
 
-  private void HasReviewed () {
+  private void MarkReviewed () {
     PlayerPrefs.SetInt("has_reviewed", 1);
   }
 
   private void ShowReviewUs () {
     Mercury.Event.Messenger.Instance.QueueMessage(new ShowReviewUsMessage {
-      yesCB = OpenPlayStore, noCB = HasReviewed
+      yesCB = OpenPlayStore, noCB = MarkReviewed
     });
   }
 

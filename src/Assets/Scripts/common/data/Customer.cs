@@ -45,11 +45,11 @@ public class Customer
     {
         s_customers = new Dictionary<string, Customer>();
         var textAsset = ResourceManager.Load<TextAsset>("customer");
-        JSONObject foods = new JSONObject(textAsset.text);
-        for (int i = 0; i < foods.Count; i++)
+        JSONObject customers = new JSONObject(textAsset.text);
+        for (int i = 0; i < customers.Count; i++)
         {
-            Customer orderTemplate = new Customer(foods[i]);
-            s_customers.Add(orderTemplate.Id, orderTemplate);
+            Customer customer = new Customer(customers[i]);
+            s_customers.Add(customer.Id, customer);
         }
         s_isInitialized = true;
     }

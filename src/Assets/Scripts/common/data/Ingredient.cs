@@ -53,11 +53,11 @@ public class Ingredient : IIngredient
     {
         s_ingredients = new Dictionary<string, Ingredient>();
         var textAsset = ResourceManager.Load<TextAsset>("ingredient");
-        JSONObject foods = new JSONObject(textAsset.text);
-        for (int i = 0; i < foods.Count; i++)
+        JSONObject ingredients = new JSONObject(textAsset.text);
+        for (int i = 0; i < ingredients.Count; i++)
         {
-            Ingredient orderTemplate = new Ingredient(foods[i]);
-            s_ingredients.Add(orderTemplate.Id, orderTemplate);
+            Ingredient ingredient = new Ingredient(ingredients[i]);
+            s_ingredients.Add(ingredient.Id, ingredient);
         }
         s_isInitialized = true;
     }

@@ -53,7 +53,7 @@ public class FileUpdater : BaseUpdater
         var downloadObserver = Observable.Create<byte[]>(observer =>
         {
             //發送全部下載需求
-            var www = new List<IObservable<byte[]>>();
+            var downloads = new List<IObservable<byte[]>>();
 
             for (int i = 0; i < m_fileList.Count; i++)
             {
@@ -75,7 +75,7 @@ public class FileUpdater : BaseUpdater
                         UIContext.Store(updateProgressKey, x);
                     });
 
-                    www.Add(ObservableWWW.GetAndGetBytes(url, null, progress).Do(bytes =>
+                    downloads.Add(ObservableWWW.GetAndGetBytes(url, null, progress).Do(bytes =>
                     {
                         Storage.Write(bytes, fileName);
 
@@ -91,7 +91,7 @@ public class FileUpdater : BaseUpdater
                 }
             }
 
-            Observable.Merge(www).DoOnCompleted(() =>
+            Observable.Merge(downloads).DoOnCompleted(() =>
             {
                 Storage.Serialize(versionTableKey, m_versionTable);
 

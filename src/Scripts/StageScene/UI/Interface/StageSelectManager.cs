@@ -90,11 +90,11 @@ public class StageSelectManager : MonoBehaviour
 
         foreach (StageSelectItem item in items)
         {
-            GameObject obj = Instantiate(TextPrefab) as GameObject;
-            Text text = obj.GetComponent<Text>();
+            GameObject textObject = Instantiate(TextPrefab) as GameObject;
+            Text text = textObject.GetComponent<Text>();
             text.text = item.DisplayID.ToString();
-            obj.transform.SetParent(TextsParent.transform);
-            obj.transform.position = item.transform.position;
+            textObject.transform.SetParent(TextsParent.transform);
+            textObject.transform.position = item.transform.position;
             item.SetText(text);
         }
     }

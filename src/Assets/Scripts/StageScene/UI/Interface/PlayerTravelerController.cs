@@ -47,7 +47,7 @@ public class PlayerTravelerController : MonoBehaviour
         }
     }
 
-    void UIEvent_ChangeTravelerPositionE(bool isChanged, IStage stageId)
+    void UIEvent_ChangeTravelerPositionE(bool isChanged, IStage stage)
     {
         Debug.Log("<color=red>Change Player Position : " + isChanged.ToString()  + "</color>");
         
@@ -55,14 +55,14 @@ public class PlayerTravelerController : MonoBehaviour
         {
             Debug.Log("<color=red>Change Player Position2</color>");
 
-            string current = stageId.WorldMapId.ToString();
+            string current = stage.WorldMapId.ToString();
             string prev = string.Empty;
             string next = string.Empty;
 
-            if (null != stageId.PrevStage)
+            if (null != stage.PrevStage)
             {
-                prev = stageId.PrevStage.WorldMapId.ToString();
-                next = stageId.NextStage.WorldMapId.ToString();
+                prev = stage.PrevStage.WorldMapId.ToString();
+                next = stage.NextStage.WorldMapId.ToString();
                 changingPosition = false;
 
                 Debug.Log("Change position");

@@ -56,9 +56,9 @@ public class StageTravelerItem : MonoBehaviour, IScoreBoardItem
         this.playerModel = playerModel;
     }
 
-    public void SetImage(Sprite texture)
+    public void SetImage(Sprite sprite)
     {
-        photo.sprite = texture;
+        photo.sprite = sprite;
     }
 
     public void RefreshImage()

@@ -34,9 +34,9 @@ public class StageTravelerManager : MonoBehaviour
     private void ConstructDummyTraveler()
     {
         dummyScoreboardBuilder.PrepareForNewConstruct();
-        dummyScoreboardBuilder.ConstructScoreBoardData(null, TravelerPrefab, delegate (List<GameObject> obj)
+        dummyScoreboardBuilder.ConstructScoreBoardData(null, TravelerPrefab, delegate (List<GameObject> items)
         {
-            travelerView.ShowView(obj);
+            travelerView.ShowView(items);
         });
     }
 

@@ -64,16 +64,16 @@ public class AchievementToast : UIDialogWindow {
 		if (this.windowAnimation != null){
 			this.windowAnimation.DoAppearAnimation(this.Dialog, delegate{
 				this.StopAllCoroutines();
-				this.StartCoroutine(DelayAndDissapear(ShowDuration));
+				this.StartCoroutine(DelayAndDisappear(ShowDuration));
 			});
 		} else {
 			this.Dialog.SetActive(true);
 			this.StopAllCoroutines();
-			this.StartCoroutine(DelayAndDissapear(ShowDuration));
+			this.StartCoroutine(DelayAndDisappear(ShowDuration));
 		}
 	}
 
-	IEnumerator DelayAndDissapear(float duration){
+	IEnumerator DelayAndDisappear(float duration){
 		yield return new WaitForSeconds (duration);
 		base.DisappearAnimation ();
 	}

@@ -9,9 +9,9 @@ public class GameObjectCache : MonoBehaviour {
     static Dictionary<string,GameObject> s_cache = new Dictionary<string,GameObject>();
 
     public static GameObject Get(string key) {
-        GameObject re = null;
-        s_cache.TryGetValue(key, out re);
-        return re;
+        GameObject cached = null;
+        s_cache.TryGetValue(key, out cached);
+        return cached;
     }
 
     private void Awake() {
