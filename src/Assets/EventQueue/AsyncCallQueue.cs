@@ -62,7 +62,7 @@ namespace CustomEventQueue
 						{
 							completeCallback(true);
 						}
-					});;
+					});
             }
         }
 

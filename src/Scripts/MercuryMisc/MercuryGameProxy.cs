@@ -64,15 +64,12 @@ public class MercuryGameProxy : SingletonComponent<MercuryGameProxy>
 
     public string _GetCurrentStageID()
     {
-        string id = string.Empty;
-        id = _GetCurrentStage().Id;
-        return id;
+        return _GetCurrentStage().Id;
     }
 
     public IStage _GetCurrentStage()
     {
         PatternTypingGameMode gameMode = (PatternTypingGameMode)MercuryGame.Instance.ActiveGameMode;
-        IStage stage = gameMode.CurrentStage;
-        return stage;
+        return gameMode.CurrentStage;
     }
 }

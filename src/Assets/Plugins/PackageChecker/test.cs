@@ -19,8 +19,7 @@ public class test : MonoBehaviour {
 		string facebookAppID = "YOUR_FACEBOOK_APP_ID";
 
 		Val = PackageChecker.isPackageInstalled(bundleID,facebookAppID);
-		string text = Val == false ? "Dagelan Cermat in not installed" : "Dagelan Cermat is installed";
-		DisplayText.text = text;
+		DisplayText.text = Val == false ? "Dagelan Cermat in not installed" : "Dagelan Cermat is installed";
 	}
 
     #endregion

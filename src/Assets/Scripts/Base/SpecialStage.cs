@@ -31,7 +31,7 @@ public class SpecialStage : IStage {
 
     public static void Init() {
         TextAsset textData = ResourceManager.Load<TextAsset>("challenge_stage");
-        JSONObject jsonData = new JSONObject(textData.text, -2, false, false);
+        JSONObject jsonData = new JSONObject(textData.text);
 
         s_stages = new Dictionary<string, SpecialStage>();
         s_stageList = new SpecialStage[jsonData.Count];
@@ -214,8 +214,7 @@ public class SpecialStage : IStage {
                     return null;
                 }
 
-                object validator = Activator.CreateInstance(m_validator, m_validatorParam);
-                m_additionalValidator = validator as IStageValidator;
+                m_additionalValidator = Activator.CreateInstance(m_validator, m_validatorParam) as IStageValidator;
             }
             return m_additionalValidator;
         }

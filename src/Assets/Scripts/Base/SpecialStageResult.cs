@@ -20,7 +20,7 @@ public class SpecialStageResult {
 
     public static void Init() {
         TextAsset textData = Mercury.Util.ResourceManager.Load<TextAsset>("challenge_result");
-        JSONObject jsonData = new JSONObject(textData.text, -2, false, false);
+        JSONObject jsonData = new JSONObject(textData.text);
 
         s_results = new Dictionary<string, SpecialStageResult>();
         for (int i = 0; i < jsonData.Count; i++) {
@@ -149,8 +149,7 @@ public class SpecialStageResult {
         }
 
         public IReward GetRewardObject() {
-            object obj = Activator.CreateInstance(m_type, m_param);
-            return obj as IReward;
+            return Activator.CreateInstance(m_type, m_param) as IReward;
         }
     }
 }

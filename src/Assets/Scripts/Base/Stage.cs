@@ -56,7 +56,7 @@ public class Stage : IStage {
         s_stages = new Dictionary<string, Stage>();
 
         TextAsset textData = ResourceManager.Load<TextAsset>("stage");
-        JSONObject jsonData = new JSONObject(textData.text, -2, false, false);
+        JSONObject jsonData = new JSONObject(textData.text);
 
         for (int i = 0; i < jsonData.Count; i++) {
             Stage stage = new Stage(jsonData[i]);

@@ -123,8 +123,7 @@ public class Customer
     {
         if (s_pool != null)
         {
-            var obj = s_pool.Spawn(Prefab.transform);
-            var cb = obj.GetComponent<CustomerBehavior>();
+            var cb = s_pool.Spawn(Prefab.transform).GetComponent<CustomerBehavior>();
             cb.Randomize();
             cb.duration = m_patience;
             cb.delay = m_delay;

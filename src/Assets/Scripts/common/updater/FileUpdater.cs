@@ -1,5 +1,4 @@
 using System;
-using scg = global::System.Collections.Generic;
 using System.Collections.Generic;
 using Mercury.Util.Storage;
 using Mercury.Util;
@@ -50,7 +49,7 @@ public class FileUpdater : BaseUpdater
         //如果版本號存檔存在的話，取得
         m_versionTable = Storage.Deserialize(versionTableKey, new Dictionary<string, int>());
 
-        var downloadObserver = Observable.Create<byte[]>(observer =>
+        return Observable.Create<byte[]>(observer =>
         {
             //發送全部下載需求
             var downloads = new List<IObservable<byte[]>>();
@@ -102,8 +101,6 @@ public class FileUpdater : BaseUpdater
 
             return Disposable.Empty;
         });
-
-        return downloadObserver;
     }
 
     private IObservable<string> FetchFileList()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using scg = global::System.Collections.Generic;
 using Mercury.Util.Storage;
 using Mercury.Util;
 using Mercury.UI;
@@ -64,7 +63,7 @@ public class TestUpdater : BaseUpdater
         //改成下載資料時的標題
         UIContext.Store(updateLabelKey, downloadFileLabel);
 
-        StartCoroutine((DownloadFilesCo()));
+        StartCoroutine(DownloadFilesCo());
     }
 
     public override void StartUpdate(UpdateComplete callback)

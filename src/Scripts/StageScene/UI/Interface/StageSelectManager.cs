@@ -86,11 +86,9 @@ public class StageSelectManager : MonoBehaviour
     {
         Canvas.ForceUpdateCanvases();
 
-        List<StageSelectItem> items = stageItems;
-
-        foreach (StageSelectItem item in items)
+        foreach (StageSelectItem item in stageItems)
         {
-            GameObject textObject = Instantiate(TextPrefab) as GameObject;
+            GameObject textObject = Instantiate(TextPrefab);
             Text text = textObject.GetComponent<Text>();
             text.text = item.DisplayID.ToString();
             textObject.transform.SetParent(TextsParent.transform);
@@ -134,8 +132,7 @@ public class StageSelectManager : MonoBehaviour
         {
             if(item.WorldMapID == worldMapID)
             {
-                RectTransform target = item.GetComponent<RectTransform>();
-                stageTransform = target;
+                stageTransform = item.GetComponent<RectTransform>();
                 Debug.Log("Return position : " + stageTransform.ToString(), item.gameObject);
                 break;
             }

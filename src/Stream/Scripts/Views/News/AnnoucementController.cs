@@ -30,7 +30,7 @@ public class AnnouncementController : MonoBehaviour {
 		if (messageResult.messages.Count > 0) {
 			loadingItem.SetActive(false);
 			foreach (IMessageModel model in messageResult.messages) {
-				GameObject item = Instantiate(AnnouncementItemPrefab) as GameObject;
+				GameObject item = Instantiate(AnnouncementItemPrefab);
 
 				AnnouncementItem uiItem = item.GetComponent<AnnouncementItem>();
 
@@ -83,10 +83,10 @@ public class AnnouncementController : MonoBehaviour {
     mockData.Add(model01);
     mockData.Add(model02);
 
-    foreach (IMessageModel model in mockData) {
-      GameObject item = Instantiate(AnnouncementItemPrefab) as GameObject;
+    foreach (MessageModel model in mockData) {
+      GameObject item = Instantiate(AnnouncementItemPrefab);
       AnnouncementItem uiItem = item.GetComponent<AnnouncementItem>();
-      uiItem.SetData((MessageModel)model);
+      uiItem.SetData(model);
       item.transform.SetParent(ScrollViewContent.transform);
       item.transform.localScale = new Vector3(1F, 1F, 1F);
     }

@@ -67,8 +67,8 @@ public class PlayerTravelerController : MonoBehaviour
 
                 Debug.Log("Change position");
 
-                Vector3 start = GetStageItemPosition(current.ToString());
-                Vector3 target = GetStageItemPosition(next.ToString());
+                Vector3 start = GetStageItemPosition(current);
+                Vector3 target = GetStageItemPosition(next);
 
                 TweenPosition(start, target);
             }
@@ -93,8 +93,6 @@ public class PlayerTravelerController : MonoBehaviour
     {
         playerProfile = new GuestPlayerProfile();
 
-        Vector3 nullVector = Vector3.zero;
-
         Vector3 position;
         if (!changingPosition)
         {
@@ -108,7 +106,7 @@ public class PlayerTravelerController : MonoBehaviour
         }
 
         transform.position = position;
-        stageTraveler.SetData(playerProfile, nullVector, "stage_0");
+        stageTraveler.SetData(playerProfile, Vector3.zero, "stage_0");
 
         playerProfile.LoadToImage(stageTraveler.photo, playerProfile.PhotoURL);
 

@@ -160,7 +160,7 @@ public abstract class PatternTypingGameMode : BaseGameMode{
         if (!m_photographer.hasCaptured && Random.value < 0.5f && m_customerManager.CustomerOnQueue >= 2)
         {
             CoroutineManager.WaitAndDo(Random.Range(0.3f, 0.6f), ()=> {
-                m_photographer.Capture((m_customerView).transform, screenShotOffset);
+                m_photographer.Capture(m_customerView.transform, screenShotOffset);
             });
         }
 
@@ -212,7 +212,7 @@ public abstract class PatternTypingGameMode : BaseGameMode{
 
         if (m_detectedCelebrity.Count == 0 && !m_photographer.hasCaptured)
         {
-            m_photographer.Capture((m_customerView).transform, screenShotOffset);
+            m_photographer.Capture(m_customerView.transform, screenShotOffset);
         }
             
 
@@ -544,7 +544,7 @@ public abstract class PatternTypingGameMode : BaseGameMode{
 			TimeManager.Reset();
 
             if(!m_photographer.hasCaptured)
-                m_photographer.Capture((m_customerView).transform, screenShotOffset, photo =>
+                m_photographer.Capture(m_customerView.transform, screenShotOffset, photo =>
                 { UIContext.Store("screen_shot", photo); });
             else
                 UIContext.Store("screen_shot", m_photographer.Photo);

@@ -35,11 +35,11 @@ public class TutorialGameMode : NormalGameMode {
     protected override void PopulateData(){
         base.PopulateData();
 
-        m_tutorialCanvas = (GameObject)GameObject.Instantiate(canvasTemplate);
-        m_blocker = (GameObject)GameObject.Instantiate(blockerTemplate);
-        m_tapPrompt = (GameObject)GameObject.Instantiate(tapTemplate);
-        m_dragPrompt = (GameObject)GameObject.Instantiate(dragTemplate);
-        m_tutorialLabel = (GameObject)GameObject.Instantiate(labelTemplate);
+        m_tutorialCanvas = GameObject.Instantiate(canvasTemplate);
+        m_blocker = GameObject.Instantiate(blockerTemplate);
+        m_tapPrompt = GameObject.Instantiate(tapTemplate);
+        m_dragPrompt = GameObject.Instantiate(dragTemplate);
+        m_tutorialLabel = GameObject.Instantiate(labelTemplate);
 
         m_blocker.transform.SetParent(m_tutorialCanvas.transform, false);
         m_tapPrompt.transform.SetParent(m_tutorialCanvas.transform, false);
