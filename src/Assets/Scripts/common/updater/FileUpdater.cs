@@ -140,10 +140,11 @@ public class FileUpdater : BaseUpdater
     {
         m_callback = callback;
 
-        CheckConnection().SelectMany(checkCon1 => 
-                    FetchFileList(), (checkCon1, fetchFile) => new { checkCon1, fetchFile })
-                    .SelectMany(a => CheckConnection(), (a, checkCon2) => new { a, checkCon2 })
-                    .SelectMany(a => DownloadFiles(), (a, download) => new { a.a.checkCon1, a.a.fetchFile, a.checkCon2, download })
+        (from checkCon1 in CheckConnection()
+         from fetchFile in FetchFileList()
+         from checkCon2 in CheckConnection()
+         from download in DownloadFiles()
+         select new { checkCon1, fetchFile, checkCon2, download })
                    .Subscribe(x => { if (m_callback != null) m_callback(UpdateStatus.Success); },
                               ex => { if (m_callback != null) m_callback(UpdateStatus.Fail); } );
     }
