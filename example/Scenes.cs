@@ -222,8 +222,7 @@ public static class Scenes
         Root("SideBar").AddComponent<SideBarUIController>();
 
         GameObject map = Root("Map");
-        MapBuilder builder = map.AddComponent<MapBuilder>();
-        builder.mapParent = (RectTransform)Child("MapContent", map).transform;
+        map.AddComponent<MapBuilder>().mapParent = (RectTransform)Child("MapContent", map).transform;
         GameObject texts = Child("StageTexts", map);
         texts.AddComponent<CanvasGroup>();
         texts.AddComponent<StageSelectTextHolder>();
@@ -250,8 +249,7 @@ public static class Scenes
 
         ConfirmationDialogUIGroup group = Dialog<ConfirmationDialogUIGroup>("StageDialog", null);
         GameObject stageDialog = group.gameObject;
-        StageSelectUImanager uiManager = stageDialog.AddComponent<StageSelectUImanager>();
-        uiManager.UIGroup = group;
+        stageDialog.AddComponent<StageSelectUImanager>().UIGroup = group;
         StartGameConfirmationDialog start = stageDialog.AddComponent<StartGameConfirmationDialog>();
         group.buyGroup = Child("BuyGroup", group.Dialog);
         start.StageNameUnlock = Label("Name", group.buyGroup);

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Back on the map, the dialogs, the language and the announcements (J11, J12, J13, J15, J20).
+// Back on the map, the dialogs, the language and the announcements.
 public class DialogTests
 {
     // Plays stage_1 from the map and ends it at once, won or lost (the revive skipped); answers the map's screen.

@@ -16,7 +16,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-// The services: data updates (J17), the async call queue (J18), login promises (J19).
+// The services: data updates, the async call queue, login promises.
 public class ServiceTests
 {
     // Serves the files on 127.0.0.1 at a free port, noting each path asked for, until disposed.
