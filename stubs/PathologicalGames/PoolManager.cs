@@ -96,7 +96,7 @@ namespace PathologicalGames
 
         Transform Make()
         {
-            var instance = (GameObject)Object.Instantiate(prefab.gameObject);
+            var instance = Object.Instantiate(prefab.gameObject);
             instance.name = prefab.name + (spawned.Count + despawned.Count + 1).ToString("000");
             instance.transform.SetParent(spawnPool.transform);
             return instance.transform;

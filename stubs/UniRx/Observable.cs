@@ -53,7 +53,6 @@ namespace UniRx
 
     public static class ObservableExtensions
     {
-        public static IDisposable Subscribe<T>(this IObservable<T> source) { return global::System.ObservableExtensions.Subscribe(source); }
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) { return global::System.ObservableExtensions.Subscribe(source, onNext); }
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
         {

@@ -10,15 +10,15 @@ namespace UniRx
     {
         public static IObservable<string> Get(string url, Dictionary<string, string> headers = null, IProgress<float> progress = null)
         {
-            return Fetch(url, headers, progress, www => www.text);
+            return Fetch(url, progress, www => www.text);
         }
 
         public static IObservable<byte[]> GetAndGetBytes(string url, Dictionary<string, string> headers = null, IProgress<float> progress = null)
         {
-            return Fetch(url, headers, progress, www => www.bytes);
+            return Fetch(url, progress, www => www.bytes);
         }
 
-        static IObservable<T> Fetch<T>(string url, Dictionary<string, string> headers, IProgress<float> progress, Func<WWW, T> result)
+        static IObservable<T> Fetch<T>(string url, IProgress<float> progress, Func<WWW, T> result)
         {
             return Rx.Create<T>(observer =>
             {

@@ -40,7 +40,7 @@ namespace UnityEngine
         static Sprite PlaceholderSprite(string path)
         {
             if (!sprites.TryGetValue(path, out Sprite s))
-                sprites[path] = s = new Sprite(new Texture2D(1, 1), new Rect(0, 0, 1, 1)) { name = path };
+                sprites[path] = s = new Sprite { name = path };
             return s;
         }
     }
@@ -50,8 +50,6 @@ namespace UnityEngine
         readonly byte[] m_bytes;
 
         internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
-
-        public byte[] bytes { get { return m_bytes; } }
 
         public string text { get { return new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF'); } }
     }
@@ -66,11 +64,8 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        internal Sprite(Texture2D texture, Rect rect) { this.texture = texture; this.rect = rect; }
+        internal Sprite() { }
 
-        public Texture2D texture { get; }
-        public Rect rect { get; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(texture, rect) { name = texture.name }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
     }
 }

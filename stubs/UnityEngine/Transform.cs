@@ -32,8 +32,6 @@ namespace UnityEngine
 
         internal Vector3 lossyScale { get { return parentT == null ? m_localScale : Vector3.Scale(parentT.lossyScale, m_localScale); } }
 
-        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
-
         internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
         internal Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
